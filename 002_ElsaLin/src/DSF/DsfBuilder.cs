@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Runtime.InteropServices;
-using ElsaLin.Gmath;
 using System.Data;
 using System.IO;
 

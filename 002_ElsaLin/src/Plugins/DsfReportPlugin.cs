@@ -226,7 +226,8 @@ namespace ElsaLin.Plugins {
 				numMarkers = 0;
 
 				// Filled by getSnpColList so that each host SNP index maps to its row in the
-				// sorted export: chromosomes in selection order, then ascending position.
+				// sorted export: chromosomes in selection order, then ascending position. SNPs of
+				// other chromosomes map to -1 and are skipped.
 				int[] reverseIndex;		//(SNP Index of entire set) = index into array of values to output
 				string[] snpNames;
 				Hashtable buckets = getSnpColList(reportData, selectedChromosomes, out reverseIndex, out snpNames);
@@ -297,7 +298,7 @@ namespace ElsaLin.Plugins {
 							genotypes[numMarkerBytes - 1] = 0;
 						
 							for (int j = 0; j < genotypeString.Length; j++) {
-								if ( !reportData.SNPIncluded( j ) )
+								if ( !reportData.SNPIncluded( j ) || reverseIndex[j] < 0 )
 									continue;
 								// Writes the value at its sorted export row, not at the host's
 								// order, so each column lines up with the row labels and the
@@ -312,7 +313,7 @@ namespace ElsaLin.Plugins {
 							float[] logRFloats = (float[]) studioTable.SubColumnValue(snpTableKey, i + superColIndex, logRSubColIdx);
 
 							for (int j = 0; j < logRFloats.Length; j++) {
-								if ( !reportData.SNPIncluded( j ) )
+								if ( !reportData.SNPIncluded( j ) || reverseIndex[j] < 0 )
 									continue;
 								int correctedSnpIndex = reverseIndex[j];
 								
@@ -327,7 +328,7 @@ namespace ElsaLin.Plugins {
 							float[] bAlleleFloats = (float[]) studioTable.SubColumnValue(snpTableKey, i + superColIndex, bAlleleSnpLevelIdx);
 
 							for (int j = 0; j < bAlleleFloats.Length; j++) {
-								if ( !reportData.SNPIncluded( j ) )
+								if ( !reportData.SNPIncluded( j ) || reverseIndex[j] < 0 )
 									continue;
 								int correctedSnpIndex = reverseIndex[j];
 								
@@ -342,7 +343,7 @@ namespace ElsaLin.Plugins {
 							float[] cnvFloats = (float[]) studioTable.SubColumnValue(snpTableKey, i + superColIndex, cnvSnpLevelIdx);
 
 							for (int j = 0; j < cnvFloats.Length; j++) {
-								if ( !reportData.SNPIncluded( j ) )
+								if ( !reportData.SNPIncluded( j ) || reverseIndex[j] < 0 )
 									continue;
 								int correctedSnpIndex = reverseIndex[j];
 								
@@ -360,7 +361,7 @@ namespace ElsaLin.Plugins {
 							float[] yFloats = (float[]) studioTable.SubColumnValue(snpTableKey, i + superColIndex, Y);
 
 							for (int j = 0; j < xFloats.Length; j++) {
-								if ( !reportData.SNPIncluded( j ) )
+								if ( !reportData.SNPIncluded( j ) || reverseIndex[j] < 0 )
 									continue;
 								int correctedSnpIndex = reverseIndex[j];
 
@@ -383,7 +384,7 @@ namespace ElsaLin.Plugins {
 							int[] xRawInts = (int[])studioTable.SubColumnValue(snpTableKey, i + superColIndex, rawX);
 							int[] yRawInts = (int[])studioTable.SubColumnValue(snpTableKey, i + superColIndex, rawY);
 							for (int j = 0; j < xRawInts.Length; j++) {
-								if (!reportData.SNPIncluded(j))
+								if (!reportData.SNPIncluded(j) || reverseIndex[j] < 0)
 									continue;
 								int correctedSnpIndex = reverseIndex[j];
 								xRaw[correctedSnpIndex] = xRawInts[j];
@@ -576,6 +577,8 @@ namespace ElsaLin.Plugins {
 			
 			//build the inverse of this array index function, snp index to export array index function
 			reverseIndex = new int[reportData.NumberOfSNPs];
+			for (int i = 0; i < reverseIndex.Length; i++)
+				reverseIndex[i] = -1;
 			snpNames = new string[numMarkers];
 			int mappedIndex = 0;
 			foreach (string chrom in wantedChromoList) {
