@@ -49,6 +49,16 @@ public class DsfReportPluginTests : IDisposable
 
     private static readonly string[] floatKinds = { "logRCheck", "bAlleleCheck", "cnvCheck", "xyCheck", "xyRawCheck" };
 
+    private static readonly string[] kinds = { "Genotype", "LogR", "BAllele", "CNV", "XY", "XYRaw" };
+
+    /// <summary>
+    /// The fields of each line that holds a column: its kind, name and values.
+    /// </summary>
+    private static string[][] columns(string[] lines)
+    {
+        return lines.Select(line => line.Split('\t')).Where(fields => new[] { "str4", "float", "int" }.Contains(fields[0])).ToArray();
+    }
+
     [Fact]
     public void ExportsGenotypesAndSamplesByDefault()
     {
@@ -128,16 +138,6 @@ public class DsfReportPluginTests : IDisposable
             // whole export.
             Assert.Equal(columns(all[file]).Select(fields => fields.Take(2).Concat(fields.Skip(4).Take(2))), columns(picked[file]));
         }
-    }
-
-    private static readonly string[] kinds = { "Genotype", "LogR", "BAllele", "CNV", "XY", "XYRaw" };
-
-    /// <summary>
-    /// The fields of each line that holds a column: its kind, name and values.
-    /// </summary>
-    private static string[][] columns(string[] lines)
-    {
-        return lines.Select(line => line.Split('\t')).Where(fields => new[] { "str4", "float", "int" }.Contains(fields[0])).ToArray();
     }
 
     [Fact]
