@@ -29,4 +29,33 @@ public class BookmarkPluginTests
         // Seven data rows: each imported row adds 1/0.07 percent; the unknown sample's row adds none.
         Assert.Equal(new[] { 14, 28, 42, 57, 71, 85 }, plugin.Progress);
     }
+
+    [Fact]
+    public void MatchesATableNameWithoutSuffixAndImportsALastRowWithoutNewline()
+    {
+        BookmarkPlugin.BookmarkPlugin plugin = new BookmarkPlugin.BookmarkPlugin();
+        plugin.TableInterface.SetSampleNames(plugin.GetSampleSourceTable(), new[] { "Sample1 [EA]", "Sample2" });
+        string segments = Path.GetTempFileName();
+        File.WriteAllText(segments, "Sample,Chr,Start,Stop\nSample1,1,10,20\nSample2,2,30,40");
+
+        Dialogs.Answer(plugin.Run, dialog =>
+        {
+            Dialogs.Find<System.Windows.Forms.TextBox>(dialog, "bookmarkFileTextBox").Text = segments;
+            Dialogs.Press(dialog, "okButton");
+        });
+        File.Delete(segments);
+
+        Assert.Equal(new[] { "Sample1 [EA] 1 10 20", "Sample2 2 30 40" }, plugin.Bookmarks.Select(b => string.Join(" ", b.SampleID, b.ChrName, b.BaseStartPos, b.BaseEndPos)));
+        Assert.Equal(new[] { 50, 100 }, plugin.Progress);
+    }
+
+    [Fact]
+    public void CancelImportsNothing()
+    {
+        BookmarkPlugin.BookmarkPlugin plugin = new BookmarkPlugin.BookmarkPlugin();
+
+        Dialogs.Answer(plugin.Run, dialog => Dialogs.Press(dialog, "cancelButton"));
+
+        Assert.Empty(plugin.Bookmarks);
+    }
 }

@@ -33,7 +33,9 @@ class CSVParser
 
         lineIndexHash = new Hashtable();
         // The whole file is held in memory; lines are located later by offsets into this array.
-        fileData = new byte[fs.Length];
+        // The extra last byte is a '\n' that ends a last line which has none of its own.
+        fileData = new byte[fs.Length + 1];
+        fileData[fs.Length] = 10;
 
         // Key n holds the offset just after the n-th '\n', so line n starts there; line 0 always
         // starts at offset 0 and has no key.
@@ -58,6 +60,10 @@ class CSVParser
                 }
             }
 
+            // A last line with no '\n' of its own is counted as ended by the extra byte.
+            if (fs.Length > 0 && fileData[fs.Length - 1] != 10)
+                lineIndexHash.Add(curLine, (int)fs.Length + 1);
+
             // Close the file.
             r.Close();
         }
@@ -73,8 +79,7 @@ class CSVParser
     /// Returns the number of ines in our body.
     /// </summary>
     public int getLineNumber() {
-        // Equals the count of '\n' bytes, which is one less than the number of lines when the file
-        // ends without a newline.
+        // Equals the number of lines, a last line with no '\n' included.
         return lineIndexHash.Count;
     }
 
@@ -105,8 +110,8 @@ class CSVParser
         // This is so that we know how many spaces this line is from
         // the beginning of our data.
         int length = 0;
-        // Stops at '\r' as well, so CRLF files give lines without the carriage return. The scan
-        // relies on every counted line ending in '\n'.
+        // Stops at '\r' as well, so CRLF files give lines without the carriage return. Every
+        // counted line ends in '\n', the last one at worst in the extra byte.
         for (int i = startIndex; fileData[i] != 10 && fileData[i] != 13; i++)
         {
             length++;

@@ -29,12 +29,12 @@ namespace BookmarkPlugin
         {
             // Call a form to retrieve the file path and name. Contained in BookmarkImportDialog.cs.
             BookmarkImportDialog importDialog = new BookmarkImportDialog();
-            importDialog.ShowDialog();
+            if (importDialog.ShowDialog() != DialogResult.OK)
+                return;
 
             // Create the CVSParser for our import file
             CSVParser parser = new CSVParser(importDialog.getBookmarkFilename());
-            // Line 0 is skipped as a header, so numLines counts only the data rows after it; a
-            // last row with no trailing newline is never counted.
+            // Line 0 is skipped as a header, so numLines counts only the data rows after it.
             int numLines = parser.getLineNumber() - 1;
 
             // Create template bookmarks for color alternation
@@ -93,10 +93,9 @@ namespace BookmarkPlugin
                         int leftBraceIndex = sample_names[j].IndexOf('[');
 
                         // Drops the bracketed suffix and the one character before it, so "Sample1
-                        // [EA]" becomes "Sample1". A table name with no '[' gives IndexOf -1 and
-                        // Remove(-2) throws; a name starting with '[' gives Remove(-1), which
-                        // throws too.
-                        tableSampleName = sample_names[j].Remove(leftBraceIndex - 1);
+                        // [EA]" becomes "Sample1". A table name with no '[', or starting with one,
+                        // is compared whole.
+                        tableSampleName = leftBraceIndex > 0 ? sample_names[j].Remove(leftBraceIndex - 1) : sample_names[j];
 
                         if (tableSampleName == importedSampleName)
                             validSampleName = sample_names[j];

@@ -688,6 +688,7 @@ namespace ElsaLin.Plugins {
 
 			string[] snpNames = new string[numMarkers];
 			bool firstSampleSet = true;
+			int sampleIndex = 0;
 			
 			foreach (int i in includedSamples) {
 				int snpIndex = 0;
@@ -698,7 +699,7 @@ namespace ElsaLin.Plugins {
 							reportData.UpdateProgressPercent((int)((currentCount / bucketSize)));
 						}
 						
-						score = (float)tableFull.ColumnValue("Full Data Table", snp.index, indSampLocus[i], subColLocus);
+						score = (float)tableFull.ColumnValue("Full Data Table", snp.index, indSampLocus[sampleIndex], subColLocus);
 						if ( !Single.IsNaN( score ) ) {
 							fscores[snpIndex] = score;
 						} else {
@@ -715,6 +716,7 @@ namespace ElsaLin.Plugins {
 				}
 				builder.addFloatColumn(reportData.GetSampleData(i).SampleID, fscores);
 				firstSampleSet = false;
+				sampleIndex++;
 			}
 			builder.addRowLabels("Markers", snpNames);
 		}

@@ -52,6 +52,7 @@ namespace ElsaLin.Plugins
       // The result replaces the working list outright, so it should be read only after the browser
       // has closed.
       wantedChromoList = chromoChoose.getWantedChromoList();
+      chromoChoose.Dispose();
 
       // Rebuilt from scratch so repeated picks do not stack; each entry, including the last, is
       // followed by ", ".
