@@ -226,8 +226,8 @@ namespace ElsaLin.Plugins {
 				numMarkers = 0;
 
 				// Filled by getSnpColList so that each host SNP index maps to its row in the
-				// sorted export: chromosomes in selection order, then ascending position. SNPs of
-				// other chromosomes map to -1 and are skipped.
+				// sorted export: chromosomes in selection order, then ascending position. Excluded
+				// SNPs and those of other chromosomes map to -1 and are skipped.
 				int[] reverseIndex;		//(SNP Index of entire set) = index into array of values to output
 				string[] snpNames;
 				Hashtable buckets = getSnpColList(reportData, selectedChromosomes, out reverseIndex, out snpNames);
@@ -298,7 +298,7 @@ namespace ElsaLin.Plugins {
 							genotypes[numMarkerBytes - 1] = 0;
 						
 							for (int j = 0; j < genotypeString.Length; j++) {
-								if ( !reportData.SNPIncluded( j ) || reverseIndex[j] < 0 )
+								if ( reverseIndex[j] < 0 )
 									continue;
 								// Writes the value at its sorted export row, not at the host's
 								// order, so each column lines up with the row labels and the
@@ -313,7 +313,7 @@ namespace ElsaLin.Plugins {
 							float[] logRFloats = (float[]) studioTable.SubColumnValue(snpTableKey, i + superColIndex, logRSubColIdx);
 
 							for (int j = 0; j < logRFloats.Length; j++) {
-								if ( !reportData.SNPIncluded( j ) || reverseIndex[j] < 0 )
+								if ( reverseIndex[j] < 0 )
 									continue;
 								int correctedSnpIndex = reverseIndex[j];
 								
@@ -328,7 +328,7 @@ namespace ElsaLin.Plugins {
 							float[] bAlleleFloats = (float[]) studioTable.SubColumnValue(snpTableKey, i + superColIndex, bAlleleSnpLevelIdx);
 
 							for (int j = 0; j < bAlleleFloats.Length; j++) {
-								if ( !reportData.SNPIncluded( j ) || reverseIndex[j] < 0 )
+								if ( reverseIndex[j] < 0 )
 									continue;
 								int correctedSnpIndex = reverseIndex[j];
 								
@@ -343,7 +343,7 @@ namespace ElsaLin.Plugins {
 							float[] cnvFloats = (float[]) studioTable.SubColumnValue(snpTableKey, i + superColIndex, cnvSnpLevelIdx);
 
 							for (int j = 0; j < cnvFloats.Length; j++) {
-								if ( !reportData.SNPIncluded( j ) || reverseIndex[j] < 0 )
+								if ( reverseIndex[j] < 0 )
 									continue;
 								int correctedSnpIndex = reverseIndex[j];
 								
@@ -361,7 +361,7 @@ namespace ElsaLin.Plugins {
 							float[] yFloats = (float[]) studioTable.SubColumnValue(snpTableKey, i + superColIndex, Y);
 
 							for (int j = 0; j < xFloats.Length; j++) {
-								if ( !reportData.SNPIncluded( j ) || reverseIndex[j] < 0 )
+								if ( reverseIndex[j] < 0 )
 									continue;
 								int correctedSnpIndex = reverseIndex[j];
 
@@ -384,7 +384,7 @@ namespace ElsaLin.Plugins {
 							int[] xRawInts = (int[])studioTable.SubColumnValue(snpTableKey, i + superColIndex, rawX);
 							int[] yRawInts = (int[])studioTable.SubColumnValue(snpTableKey, i + superColIndex, rawY);
 							for (int j = 0; j < xRawInts.Length; j++) {
-								if (!reportData.SNPIncluded(j) || reverseIndex[j] < 0)
+								if (reverseIndex[j] < 0)
 									continue;
 								int correctedSnpIndex = reverseIndex[j];
 								xRaw[correctedSnpIndex] = xRawInts[j];
