@@ -5,17 +5,22 @@ using Xunit;
 
 public class BookmarkPluginTests
 {
+    /// <summary>
+    /// Answers the import dialog with the file's path and OK.
+    /// </summary>
+    private static void pick(System.Windows.Forms.Form dialog, string segments)
+    {
+        Dialogs.Find<System.Windows.Forms.TextBox>(dialog, "bookmarkFileTextBox").Text = segments;
+        Dialogs.Press(dialog, "okButton");
+    }
+
     [Fact]
     public void ImportsTheSegmentsOfTheTablesSamples()
     {
         BookmarkPlugin.BookmarkPlugin plugin = new BookmarkPlugin.BookmarkPlugin();
         plugin.TableInterface.SetSampleNames(plugin.GetSampleSourceTable(), File.ReadAllLines("SampleNames.txt"));
 
-        Dialogs.Answer(plugin.Run, dialog =>
-        {
-            Dialogs.Find<System.Windows.Forms.TextBox>(dialog, "bookmarkFileTextBox").Text = "Segments.csv";
-            Dialogs.Press(dialog, "okButton");
-        });
+        Dialogs.Answer(plugin.Run, dialog => pick(dialog, "Segments.csv"));
 
         Assert.Equal(new[] {
             "Sample1 [EA] 1 10000 25000 Green",
@@ -38,11 +43,7 @@ public class BookmarkPluginTests
         string segments = Path.GetTempFileName();
         File.WriteAllText(segments, "Sample,Chr,Start,Stop\nSample1,1,10,20\nSample2,2,30,40");
 
-        Dialogs.Answer(plugin.Run, dialog =>
-        {
-            Dialogs.Find<System.Windows.Forms.TextBox>(dialog, "bookmarkFileTextBox").Text = segments;
-            Dialogs.Press(dialog, "okButton");
-        });
+        Dialogs.Answer(plugin.Run, dialog => pick(dialog, segments));
         File.Delete(segments);
 
         Assert.Equal(new[] { "Sample1 [EA] 1 10 20", "Sample2 2 30 40" }, plugin.Bookmarks.Select(b => string.Join(" ", b.SampleID, b.ChrName, b.BaseStartPos, b.BaseEndPos)));
