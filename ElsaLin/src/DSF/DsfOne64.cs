@@ -11,12 +11,12 @@ namespace ElsaLin.DSF
         /// <summary>
         /// Column format for dsf1_x64.dll
         /// </summary>
-        public const int FormatNormal = (int)0x00000000;
+        public const int FormatNormal = 0x00000000;
 
         /// <summary>
         /// Column Format for dsf1_x64.dll
         /// </summary>
-        public const int FormatSNP = (int)0x00000001;
+        public const int FormatSNP = 0x00000001;
 
         /// <summary>
         /// Start the data set construction of dsf1_x64.dll, this call is for dsf v1.2 and must open the

@@ -11,22 +11,22 @@ namespace ElsaLin.DSF
         /// <summary>
         /// Column biallelic constant for dsf3_x64.dll
         /// </summary>
-        public const int FormatBiallelic = (int)0x00000002;
+        public const int FormatBiallelic = 0x00000002;
 
         /// <summary>
         /// Column boolean constant for dsf3_x64.dll
         /// </summary>
-        public const int FormatBoolean = (int)0x00000003;
+        public const int FormatBoolean = 0x00000003;
 
         /// <summary>
         /// Column none constant for dsf3_x64.dll
         /// </summary>
-        public const int FormatNone = (int)0x00000000;
+        public const int FormatNone = 0x00000000;
 
         /// <summary>
         /// Column SNP constant for dsf3_x64.dll
         /// </summary>
-        public const int FormatSNP = (int)0x00000001;
+        public const int FormatSNP = 0x00000001;
 
         /// <summary>
         /// Orientation columns constant for dsf3_x64.dll

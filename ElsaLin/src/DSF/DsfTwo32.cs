@@ -11,37 +11,37 @@ namespace ElsaLin.DSF
         /// <summary>
         /// Column biallelic constant for dsf2_x32.dll
         /// </summary>
-        public const int FormatBiallelic = (int)0x00000002;
+        public const int FormatBiallelic = 0x00000002;
 
         /// <summary>
         /// Column CNV constant for dsf2_x32.dll
         /// </summary>
-        public const int FormatCNV = (int)0x00000005;
+        public const int FormatCNV = 0x00000005;
 
         /// <summary>
         /// Column LOH constant for dsf2_x32.dll
         /// </summary>
-        public const int FormatLOH = (int)0x00000006;
+        public const int FormatLOH = 0x00000006;
 
         /// <summary>
         /// Column none constant for dsf2_x32.dll
         /// </summary>
-        public const int FormatNone = (int)0x00000000;
+        public const int FormatNone = 0x00000000;
 
         /// <summary>
         /// Column R constant for dsf2_x32.dll
         /// </summary>
-        public const int FormatR = (int)0x00000003;
+        public const int FormatR = 0x00000003;
 
         /// <summary>
         /// Column SNP constant for dsf2_x32.dll
         /// </summary>
-        public const int FormatSNP = (int)0x00000001;
+        public const int FormatSNP = 0x00000001;
 
         /// <summary>
         /// Column theta constant for dsf2_x32.dll
         /// </summary>
-        public const int FormatTheta = (int)0x00000004;
+        public const int FormatTheta = 0x00000004;
 
         /// <summary>
         /// Gets the missing value of floats.
