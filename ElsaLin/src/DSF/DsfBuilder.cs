@@ -75,14 +75,14 @@ namespace ElsaLin.DSF
 		/// <p/>
 		/// The dataset needs to be completed with endDataset before it can be read or written to later.
 		/// </summary>
-		/// <param name="establishes"> fileName 
+		/// <param name="fileName">
 		/// The path to where the file currently resides.
 		/// </param>
-		/// <param name=" establishes"> dsfName 
+		/// <param name="dsfName">
 		/// The name
 		/// to give to the descriptor file.
 		/// </param>
-		/// <param name=" establishes"> numRows 
+		/// <param name="numRows">
 		/// The number of
 		/// rows for the DSF.
 		/// </param>
@@ -153,11 +153,11 @@ namespace ElsaLin.DSF
 		/// Row label data can be added after the start dataset command is issued.
 		/// We assume here that each sample name is unique.
 		/// </summary>
-		/// <param name="establishes"> header
+		/// <param name="header">
 		/// The name of the header for the column of row
 		/// labels.
 		/// </param>
-		/// <param name=" establishes"> labels
+		/// <param name="labels">
 		/// A list of Sample Names.</param>
 		public void addRowLabels (String header, String[] labels)
 		{
@@ -206,7 +206,7 @@ namespace ElsaLin.DSF
 		/// special field names for installation of package-specific covariate semantics.
 		/// Instead, they do it through "meta-data".
 		/// </summary>
-		/// <param name="establishes"> names
+		/// <param name="names">
 		/// A list of the names of the covariate fields being
 		/// added.
 		/// </param>
@@ -228,11 +228,11 @@ namespace ElsaLin.DSF
 				throw new DataException ("Write Error (Check Disk Space): Failed while setting column meta field names.");
 		}
 
-		/// <param name="fill"> data
+		/// <param name="data">
 		/// Byte[] the size of the add operation; this array will
 		/// be modified by this method to include the int value specified.
 		/// </param>
-		/// <param name="offset"> value
+		/// <param name="value">
 		/// value to add to this array.
 		/// </param>
 		public void setStr4Value(byte[] data, int idx, int value)
@@ -253,18 +253,18 @@ namespace ElsaLin.DSF
 		/// for a group consecutively or individually, so long as the entire column's
 		/// array is filled. The user is responsible for assigning values accurately.
 		/// </summary>
-		/// <param name="fill"> data
+		/// <param name="data">
 		/// The byte [] with the SNP values encoded for this
 		/// column of data.
 		/// </param>
-		/// <param name=" establishes"> name
+		/// <param name="name">
 		/// The column name for this column of data. Must be unique.
 		/// </param>
-		/// <param name=" establishes"> strings
+		/// <param name="strings">
 		/// For AA, AB, BB and uncalled values, these labels
 		/// can be user-assigned to whatever the user desires.
 		/// </param>
-		/// <param name="establishes"> meta 
+		/// <param name="meta">
 		/// An array of three strings that correspond to the AA, AB, and BB call.
 		/// This array is used to store the class semantics for this SNP column.
 		/// The first item is "SNPLabel", second "SNPColor", third "SNPBooleanNoCall".
@@ -278,16 +278,16 @@ namespace ElsaLin.DSF
 			if (type == DsfType.DsfOne)
 			{
 				if (x32)
-					err = DsfOne32.addStr4Column (dsf, name, data, strings, strings.Length, 1, meta);
+					err = DsfOne32.addStr4Column (dsf, name, data, strings, strings.Length, DsfOne32.FormatSNP, meta);
 				else
-					err = DsfOne64.addStr4Column (dsf, name, data, strings, strings.Length, 1, meta);
+					err = DsfOne64.addStr4Column (dsf, name, data, strings, strings.Length, DsfOne64.FormatSNP, meta);
 			}
 			else if(type == DsfType.DsfThree)
 			{
 				if(x32)
-					err = DsfThree32.addStr4Column(dsf, name, data, strings, strings.Length, 1);
+					err = DsfThree32.addStr4Column(dsf, name, data, strings, strings.Length, DsfThree32.FormatSNP);
 				else
-					err = DsfThree64.addStr4Column(dsf, name, data, strings, strings.Length, 1);
+					err = DsfThree64.addStr4Column(dsf, name, data, strings, strings.Length, DsfThree64.FormatSNP);
 			}
 
 			if (err == 0)
@@ -300,16 +300,16 @@ namespace ElsaLin.DSF
 			if (type == DsfType.DsfOne)
 			{
 				if (x32)
-					err = DsfOne32.addStr4Column (dsf, name, data, strings, strings.Length, 0, null);
+					err = DsfOne32.addStr4Column (dsf, name, data, strings, strings.Length, DsfOne32.FormatNormal, null);
 				else
-					err = DsfOne64.addStr4Column (dsf, name, data, strings, strings.Length, 0, null);
+					err = DsfOne64.addStr4Column (dsf, name, data, strings, strings.Length, DsfOne64.FormatNormal, null);
 			}
 			else if(type == DsfType.DsfThree)
 			{
 				if(x32)
-					err = DsfThree32.addStr4Column(dsf, name, data, strings, strings.Length, 0);
+					err = DsfThree32.addStr4Column(dsf, name, data, strings, strings.Length, DsfThree32.FormatNone);
 				else
-					err = DsfThree64.addStr4Column(dsf, name, data, strings, strings.Length, 0);
+					err = DsfThree64.addStr4Column(dsf, name, data, strings, strings.Length, DsfThree64.FormatNone);
 			}
 
 			if (err == 0)
@@ -335,16 +335,16 @@ namespace ElsaLin.DSF
 			if(type == DsfType.DsfTwo)
 			{
 				if(x32)
-				   err = DsfTwo32.addFloatColumn(dsf, name, data, 0, null);
+				   err = DsfTwo32.addFloatColumn(dsf, name, data, DsfTwo32.FormatNone, null);
 				else
-				   err = DsfTwo64.addFloatColumn(dsf, name, data, 0, null);
+				   err = DsfTwo64.addFloatColumn(dsf, name, data, DsfTwo64.FormatNone, null);
 			}
 			else if(type == DsfType.DsfThree)
 			{
 				if(x32)
-					err = DsfThree32.addFloatColumn(dsf, name, data, 0);
+					err = DsfThree32.addFloatColumn(dsf, name, data, DsfThree32.FormatNone);
 				else
-					err = DsfThree64.addFloatColumn(dsf, name, data, 0);
+					err = DsfThree64.addFloatColumn(dsf, name, data, DsfThree64.FormatNone);
 			}
 
 			if(err == 0)
@@ -369,9 +369,9 @@ namespace ElsaLin.DSF
 			if(type == DsfType.DsfThree)
 			{
 				if(x32)
-					err = DsfThree32.addIntColumn(dsf, name, data, 0);
+					err = DsfThree32.addIntColumn(dsf, name, data, DsfThree32.FormatNone);
 				else
-					err = DsfThree64.addIntColumn(dsf, name, data, 0);
+					err = DsfThree64.addIntColumn(dsf, name, data, DsfThree64.FormatNone);
 			}
 
 			if(err == 0)
@@ -418,9 +418,9 @@ namespace ElsaLin.DSF
 			else if(type == DsfType.DsfThree)
 			{
 
-			    // Table type 1 is used when samples are rows and 2 otherwise, so
-			    // orientSamplesAsRows must be set before this call.
-			    int tableType = orientSamplesAsRows ? 1 : 2;
+			    // The markers lie along the columns when samples are rows, and along the rows
+			    // otherwise, so orientSamplesAsRows must be set before this call.
+			    int tableType = orientSamplesAsRows ? DsfThree32.ORIENTATION_COLS : DsfThree32.ORIENTATION_ROWS;
 				// The table name carries the marker count, e.g. 1000 chromosome names give
 				// "Illumina MM 1000 Markers".
 				String tableName = "Illumina MM " + chromosomeNames.Length + " Markers";
