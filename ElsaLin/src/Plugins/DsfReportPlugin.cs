@@ -18,7 +18,7 @@ namespace ElsaLin.Plugins {
 		/// </summary>
 		private class ChromoComparator : IComparer {
 			int IComparer.Compare(object x, object y) {
-				string chroNameX = (string)x;
+				string chromNameX = (string)x;
 				string chromNameY = (string)y;
 
 				char firstCharX = ((string)x)[0];
@@ -27,7 +27,7 @@ namespace ElsaLin.Plugins {
 				if (( Char.IsDigit(firstCharX) && Char.IsDigit(firstCharY)) ) {
 					// Both names must parse as whole integers here, for example "10" and "2"
 					// compare as 10 > 2 rather than as text.
-					int chromIndexX = Convert.ToInt32(chroNameX);
+					int chromIndexX = Convert.ToInt32(chromNameX);
 					int chromIndexY = Convert.ToInt32(chromNameY);
 
 					if (chromIndexX < chromIndexY)
@@ -44,7 +44,7 @@ namespace ElsaLin.Plugins {
 				if (Char.IsLetter(firstCharX) && Char.IsDigit(firstCharY))
 					return 1;
 
-				return chroNameX.CompareTo(chromNameY);
+				return chromNameX.CompareTo(chromNameY);
 			}
 		}
 
@@ -144,9 +144,9 @@ namespace ElsaLin.Plugins {
 			string outputPrefix;
 			// LastIndexOf returns -1 when there is no backslash, so adding 1 starts at 0 and the
 			// whole file name is used.
-			int ordLastSlashIdentifier = reportData.Filename.LastIndexOf('\\') + 1;
-			int nameLength = reportData.Filename.Substring(ordLastSlashIdentifier).Length - 4;
-			string projName = reportData.Filename.Substring(ordLastSlashIdentifier, nameLength);
+			int fileNameStart = reportData.Filename.LastIndexOf('\\') + 1;
+			int nameLength = reportData.Filename.Substring(fileNameStart).Length - 4;
+			string projName = reportData.Filename.Substring(fileNameStart, nameLength);
 			
 			ArrayList allChromosomes = getAllChromosomes(reportData);
 			allChromosomes.Sort(new ChromoComparator());
@@ -158,9 +158,9 @@ namespace ElsaLin.Plugins {
 			ArrayList includedSamples = getSampleList(reportData, out numSamples, out numMales, out numFemales, out numUnknown);
 			
 			OutputOptions form = new OutputOptions(allChromosomes);
-			IReportDialog thisIsNecessaryToGetOuputFromDialog = form;
+			IReportDialog reportDialog = form;
 			form.setSampleString(string.Format("{0} samples. {1} males. {2} females. {3} unknown", numSamples, numMales, numFemales, numUnknown));
-			thisIsNecessaryToGetOuputFromDialog.setOutputFileName(initialOutputPath);
+			reportDialog.setOutputFileName(initialOutputPath);
 			DialogResult result = form.ShowDialog();
 
 			//Doesn't seem like GenomeStudio deletes the report file so do this manually
@@ -220,7 +220,7 @@ namespace ElsaLin.Plugins {
 
 			ArrayList exportDataList = new ArrayList();
 			try {
-				ArrayList selectedChromosomes = thisIsNecessaryToGetOuputFromDialog.getWantedChromosomes();
+				ArrayList selectedChromosomes = reportDialog.getWantedChromosomes();
 				// numMarkers is static and getSnpColList only adds to it, so it must be reset
 				// before every export or counts from an earlier run would carry over.
 				numMarkers = 0;
@@ -475,22 +475,22 @@ namespace ElsaLin.Plugins {
 						// Only the first letter, upper-cased, is used, so "male" and "M" both
 						// count as M. An empty gender string makes Substring throw.
 						string gender = ((string) studioTable.IndependentColumnValue(sampleTableKey, i, genderSampLevelIdx)).Substring(0, 1).ToUpper();
-						int gVal;
-						// The codes 0, 1 and 2 index into gVal2 below, giving "M", "F" and "?".
+						int genderCode;
+						// The codes 0, 1 and 2 index into genderNames below, giving "M", "F" and "?".
 						if (gender == "M")
-							gVal = 0;
+							genderCode = 0;
 						else if (gender == "F")
-							gVal = 1;
+							genderCode = 1;
 						else
-							gVal = 2;
-						samplesBuilder.setStr4Value(sampleGender, index, gVal);
+							genderCode = 2;
+						samplesBuilder.setStr4Value(sampleGender, index, genderCode);
 						index++;
 					}
 				}
-				string[] gVal2 = {"M","F","?"};
+				string[] genderNames = {"M","F","?"};
 				
 				samplesBuilder.addRowLabels("Samples", sampleLabels);
-				samplesBuilder.addStr4Column("Gender", sampleGender, gVal2, null);
+				samplesBuilder.addStr4Column("Gender", sampleGender, genderNames, null);
 				samplesBuilder.endDataset();
 			}
 			catch (Exception e) {
@@ -560,10 +560,10 @@ namespace ElsaLin.Plugins {
 			for (int i = 0; i < reportData.NumberOfSNPs; i++) {
 				if ( !reportData.SNPIncluded(i) )
 						continue;
-				LocusReportData geneData = reportData.GetSNPData(i);
-				if (goodChromIndicator.Contains(geneData.Chromosome)) {
-					SnpData snpData = new SnpData(i, geneData.Chromosome, geneData.ChromosomePosition);
-					ArrayList snpList = (ArrayList)buckets[geneData.Chromosome];
+				LocusReportData locusData = reportData.GetSNPData(i);
+				if (goodChromIndicator.Contains(locusData.Chromosome)) {
+					SnpData snpData = new SnpData(i, locusData.Chromosome, locusData.ChromosomePosition);
+					ArrayList snpList = (ArrayList)buckets[locusData.Chromosome];
 					snpList.Add(snpData);
 					numMarkers++;
 				}
@@ -640,9 +640,9 @@ namespace ElsaLin.Plugins {
 			IGenomeStudioTable tableFull = reportData.GetTableInformation();
 
 			int [] indSampLocus = new int [includedSamples.Count];
-			for (int i1 = 0; i1 < includedSamples.Count; i1++) {
-				string thisOut = string.Format("Sample {0}", (int)includedSamples[i1] + 1);
-				indSampLocus[i1] = tableFull.SuperColumnIndex("Full Data Table", thisOut);
+			for (int i = 0; i < includedSamples.Count; i++) {
+				string superColumnName = string.Format("Sample {0}", (int)includedSamples[i] + 1);
+				indSampLocus[i] = tableFull.SuperColumnIndex("Full Data Table", superColumnName);
 			}
 			int subColLocus = tableFull.SubColIndex("Full Data Table", "Log R Ratio");
 
@@ -681,8 +681,8 @@ namespace ElsaLin.Plugins {
 
 			int [] indSampLocus = new int [includedSamples.Count];
 			for (int i = 0; i < includedSamples.Count; i++) {
-				string thisOut = string.Format("Sample {0}", (int)includedSamples[i] + 1);
-				indSampLocus[i] = tableFull.SuperColumnIndex("Full Data Table", thisOut);
+				string superColumnName = string.Format("Sample {0}", (int)includedSamples[i] + 1);
+				indSampLocus[i] = tableFull.SuperColumnIndex("Full Data Table", superColumnName);
 			}
 			int subColLocus = tableFull.SubColIndex("Full Data Table", "Log R Ratio");
 
@@ -777,8 +777,8 @@ namespace ElsaLin.Plugins {
 						tempCounter = 0;
 					}
 					int index = 0;
-					foreach (int witem in includedSamples) {
-						GCReportElement genotypes = reportData.GetElementForSNPAndSample(witem, snp.index);
+					foreach (int sample in includedSamples) {
+						GCReportElement genotypes = reportData.GetElementForSNPAndSample(sample, snp.index);
 						intGenotypes[index] = determineGenotype(genotypes.Genotype);
 						
 						index++;
