@@ -21,8 +21,8 @@ namespace ElsaLin.Plugins {
 				string chromNameX = (string)x;
 				string chromNameY = (string)y;
 
-				char firstCharX = ((string)x)[0];
-				char firstCharY = ((string)y)[0];
+				char firstCharX = chromNameX[0];
+				char firstCharY = chromNameY[0];
 
 				if (( Char.IsDigit(firstCharX) && Char.IsDigit(firstCharY)) ) {
 					// Both names must parse as whole integers here, for example "10" and "2"
@@ -371,7 +371,7 @@ namespace ElsaLin.Plugins {
 									logRs[correctedSnpIndex] = missingValueFloat;
 
 								if ( !Single.IsNaN( yFloats[j] ) )
-									bAlleleFreqs[correctedSnpIndex] = (float) yFloats[j];
+									bAlleleFreqs[correctedSnpIndex] = yFloats[j];
 								else
 									bAlleleFreqs[correctedSnpIndex] = missingValueFloat;
 							}
@@ -422,12 +422,9 @@ namespace ElsaLin.Plugins {
 					// Only the genotype file carries strand fields, and they are added before the
 					// marker map.
 					if (data.output == OutputData.SNP) {
-						string[] mapTopStrand = null;
-						string[] mapFwdStrand = null;
-						string[] mapDesignStrand = null;
-						mapTopStrand = new string[numMarkers];
-						mapFwdStrand = new string[numMarkers];
-						mapDesignStrand = new string[numMarkers];
+						string[] mapTopStrand = new string[numMarkers];
+						string[] mapFwdStrand = new string[numMarkers];
+						string[] mapDesignStrand = new string[numMarkers];
 						mapIndex = 0;
 						foreach (string chrom in selectedChromosomes) {
 							ArrayList snpList = (ArrayList)buckets[chrom];
@@ -651,7 +648,7 @@ namespace ElsaLin.Plugins {
 				int tempCounter = 0;
 				foreach (SnpData snp in snpList) {
 					if (tempCounter++ == 100) {
-						reportData.UpdateProgressPercent((int)((float)currentCount / (float)bucketSize));
+						reportData.UpdateProgressPercent((int)(currentCount / bucketSize));
 						tempCounter = 0;
 					}
 						
